@@ -54,6 +54,7 @@ namespace Renrilio.Garredex.Ucf.Client.LaunchClickonce
         /// <summary>
         /// The fields stay at zero and -1 unless the launch call fills them in.
         /// </summary>
+        [StructLayout(LayoutKind.Sequential)]
         public class ProcessInformation
         {
             public IntPtr HProcess = IntPtr.Zero;
