@@ -8,8 +8,8 @@ namespace Renrilio.Garredex.Ucf.Client.LaunchClickonce.Tests
     public class LaunchApplicationTests
     {
         // Starts the built program, with the stand-in for mscorwks.dll beside it, as a child process
-        // whose environment holds only the given ones of the five variables.
-        private static Process Launch(params string[] variables)
+        // whose environment holds only the given ones of the five variables; returns its output and exit code.
+        private static (string Output, int ExitCode) Launch(params string[] variables)
         {
             ProcessStartInfo startInfo = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, RedirectStandardError = true };
             startInfo.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "LaunchApplication.dll"));
@@ -21,31 +21,29 @@ namespace Renrilio.Garredex.Ucf.Client.LaunchClickonce.Tests
             {
                 startInfo.Environment[variables[i]] = variables[i + 1];
             }
-            return Process.Start(startInfo);
+            using Process process = Process.Start(startInfo);
+            process.StandardError.ReadToEndAsync();
+            string output = process.StandardOutput.ReadToEnd();
+            process.WaitForExit();
+            return (output, process.ExitCode);
         }
 
         [Fact]
         public void LaunchesTheApplicationWithItsFourActivationEntries()
         {
-            using Process process = Launch("ucf.applicationfullname", "Demo, Version=1.0.0.0", "version", "1.0", "ucf.home", "/opt/ucf", "ucf.apphostname", "host");
-            process.StandardError.ReadToEndAsync();
-            string output = process.StandardOutput.ReadToEnd();
-            process.WaitForExit();
+            (string output, int exitCode) = Launch("ucf.applicationfullname", "Demo, Version=1.0.0.0", "version", "1.0", "ucf.home", "/opt/ucf", "ucf.apphostname", "host");
 
             Assert.Equal("Demo, Version=1.0.0.0\nversion=1.0\nucf.home=/opt/ucf\nucf.app=\nucf.appHostName=host\n", output);
-            Assert.Equal(0, process.ExitCode);
+            Assert.Equal(0, exitCode);
         }
 
         [Fact]
         public void RefusedLaunchWithoutFullNameFailsTheProcess()
         {
-            using Process process = Launch("version", "1.0");
-            process.StandardError.ReadToEndAsync();
-            string output = process.StandardOutput.ReadToEnd();
-            process.WaitForExit();
+            (string output, int exitCode) = Launch("version", "1.0");
 
             Assert.Equal("", output);
-            Assert.NotEqual(0, process.ExitCode);
+            Assert.NotEqual(0, exitCode);
         }
     }
 }
