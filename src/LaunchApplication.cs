@@ -12,7 +12,7 @@ namespace Renrilio.Garredex.Ucf.Client.LaunchClickonce
         private const string AppString = "ucf.app";
         private const string ApplicationFullNameString = "ucf.applicationfullname";
 
-        [DllImport("mscorwks.dll", EntryPoint = "CorLaunchApplication", ExactSpelling = true, CharSet = CharSet.Unicode, PreserveSig = false)]
+        [DllImport("mscorwks.dll", EntryPoint = "CorLaunchApplication", ExactSpelling = true, CharSet = CharSet.Unicode, PreserveSig = true)]
         internal static extern int CorLaunchApplication(uint hostType, string applicationFullName, int manifestPathsCount,
                                               string[] manifestPaths, int activationDataCount, string[] activationData,
                                               ProcessInformation processInformation);
@@ -44,10 +44,11 @@ namespace Renrilio.Garredex.Ucf.Client.LaunchClickonce
 
             int hr = -1;
 
-            // With PreserveSig false, a failing HRESULT is raised as an exception, so the returned
-            // value is never a failure code. The 4 has to equal the length of activationArray.
+            // A failing HRESULT is raised as an exception, so the returned value is never a failure
+            // code. The 4 has to equal the length of activationArray.
             hr = CorLaunchApplication(2, applicationFullName, 0, null, 4, activationArray,
                                               processInformation);
+            Marshal.ThrowExceptionForHR(hr);
             return hr;
         }
 
