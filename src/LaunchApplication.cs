@@ -44,9 +44,8 @@ namespace Renrilio.Garredex.Ucf.Client.LaunchClickonce
 
             int hr = -1;
 
-            // A failing HRESULT is raised as an exception, so the returned value is never a failure
-            // code. The 4 has to equal the length of activationArray.
-            hr = CorLaunchApplication(2, applicationFullName, 0, null, 4, activationArray,
+            // A failing HRESULT is raised as an exception, so the returned value is never a failure code.
+            hr = CorLaunchApplication(2, applicationFullName, 0, null, activationArray.Length, activationArray,
                                               processInformation);
             Marshal.ThrowExceptionForHR(hr);
             return hr;
