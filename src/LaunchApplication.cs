@@ -42,10 +42,8 @@ namespace Renrilio.Garredex.Ucf.Client.LaunchClickonce
                                                "ucf.appHostName=" + appHostName
                                            };
 
-            int hr = -1;
-
             // A failing HRESULT is raised as an exception, so the returned value is never a failure code.
-            hr = CorLaunchApplication(2, applicationFullName, 0, null, activationArray.Length, activationArray,
+            int hr = CorLaunchApplication(2, applicationFullName, 0, null, activationArray.Length, activationArray,
                                               processInformation);
             Marshal.ThrowExceptionForHR(hr);
             return hr;
